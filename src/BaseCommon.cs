@@ -15,16 +15,16 @@ namespace Caldafen.PCSDK
         /// Runs task and, if it throws, records the message and the managed-exception code in
         /// callbackResult instead of letting the exception escape into native code.
         /// </summary>
-        public static void TryCatchExecute(Action task, ref Base.CallbackResult callbackResult)
+        public static void TryCatchExecute(Action callback, ref Base.CallbackResult outResult)
         {
             try
             {
-                task();
+                callback();
             }
             catch(Exception e)
             {
-                callbackResult.result.exceptionMessage = e.Message;
-                callbackResult.result.resultCode = Convert.ToUInt32(Base.BaseSDKResultCode.MANAGED_EXCEPTION);
+                outResult.result.exceptionMessage = e.Message;
+                outResult.result.resultCode = Convert.ToUInt32(Base.BaseSDKResultCode.MANAGED_EXCEPTION);
             }
         }
         /// <summary>
@@ -79,12 +79,12 @@ namespace Caldafen.PCSDK
                 return new CallbackId(ptr);
             }
 
-            public static explicit operator IntPtr(CallbackId id)
+            public static implicit operator IntPtr(CallbackId id)
             {
                 return id._value;
             }
 
-            public static explicit operator CallbackId(IntPtr ptr)
+            public static implicit operator CallbackId(IntPtr ptr)
             {
                 return new CallbackId(ptr);
             }
@@ -165,9 +165,9 @@ namespace Caldafen.PCSDK
             {
                 callbackDict.Remove(id);
             }
-            public ICallbackWrapper<TManagedCallback>? Find<TManagedCallback>(CallbackId id) where TManagedCallback : Delegate
+            public ICallbackWrapper<TManagedCallback>? Find<TManagedCallback>(CallbackId callbackId) where TManagedCallback : Delegate
             {
-                if (callbackDict.TryGetValue(id, out var obj))
+                if (callbackDict.TryGetValue(callbackId, out var obj))
                 {
                     // Returns null when the id is registered under a different callback type, so a
                     // callback never invokes a delegate of the wrong signature.

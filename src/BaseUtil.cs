@@ -32,16 +32,16 @@ namespace Caldafen.PCSDK
             var result = CreateManagedExceptionV1(dllName, code, e);
             return new Base.CallbackResult(
                 result: result,
-                exceptionMessage: result.exceptionMessage,
-                apiErrorCode: 0);
+                errorMessage: result.exceptionMessage,
+                externalError: 0);
         }
         public static V3.Base.ICaldafenCallbackResult CreateManagedCallbackResultV2(string dllName, uint code, Exception e)
         {
             var result = CreateManagedExceptionV2(dllName, code, e);
             return new V3.Base.ICaldafenCallbackResult(
                 result: result,
-                exceptionMessage: result.ExceptionMessage,
-                apiErrorCode: 0);
+                errorMessage: result.ExceptionMessage,
+                externalError: 0);
         }
         /// <summary>
         /// A null pointer yields default(T), which for a struct has every field zeroed.
@@ -96,9 +96,10 @@ namespace Caldafen.PCSDK
         }
         /// <summary>
         /// len counts characters, not bytes; with len 0 the text is read up to the first null
-        /// terminator. A null pointer yields an empty string.
+        /// terminator. A null pointer yields an empty string. With freeNativeDatas the native
+        /// string is freed once it is read.
         /// </summary>
-        public static string NativePtrToManagedStr(IntPtr nativePtr, bool isUni, uint len = 0)
+        public static string NativePtrToManagedStr(IntPtr nativePtr, bool isUni = true, uint len = 0, bool freeNativeDatas = false)
         {
             try
             {
@@ -108,10 +109,14 @@ namespace Caldafen.PCSDK
                 }
 
                 IntPtr ptr = Is64BitPtr() ? new IntPtr(nativePtr.ToInt64()) : new IntPtr(nativePtr.ToInt32());
+                string str;
                 if (len == 0)
-                    return isUni ? Marshal.PtrToStringUni(ptr) : Marshal.PtrToStringAnsi(ptr);
+                    str = isUni ? Marshal.PtrToStringUni(ptr) : Marshal.PtrToStringAnsi(ptr);
                 else
-                    return isUni ? Marshal.PtrToStringUni(ptr, (int)len) : Marshal.PtrToStringAnsi(ptr, (int)len);
+                    str = isUni ? Marshal.PtrToStringUni(ptr, (int)len) : Marshal.PtrToStringAnsi(ptr, (int)len);
+                if (freeNativeDatas)
+                    FreeNativePtrFromManagedData(nativePtr);
+                return str;
             }
             catch (Exception)
             {
@@ -169,20 +174,20 @@ namespace Caldafen.PCSDK
                 return IntPtr.Zero;
             }
         }
-        public static IntPtr ManagedStrToNativePtr(string str, bool isUni)
+        public static IntPtr ManagedStrToNativePtr(string managedStr, bool isUni = true)
         {
-            return isUni ? Marshal.StringToHGlobalUni(str) : Marshal.StringToHGlobalAnsi(str);
+            return isUni ? Marshal.StringToHGlobalUni(managedStr) : Marshal.StringToHGlobalAnsi(managedStr);
         }
         /// <summary>
         /// A null pointer is ignored, so unset fields can be freed without checks.
         /// </summary>
-        public static void FreeNativePtrFromManagedData(IntPtr ptr)
+        public static void FreeNativePtrFromManagedData(IntPtr nativePtr)
         {
-            if (ptr == IntPtr.Zero)
+            if (nativePtr == IntPtr.Zero)
             {
                 return;
             }
-            Marshal.FreeHGlobal(ptr);
+            Marshal.FreeHGlobal(nativePtr);
         }
         public static bool Is32BitPtr()
         {

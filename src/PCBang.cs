@@ -1,5 +1,4 @@
-using Caldafen.PCSDK.Base;
-using Caldafen.PCSDK.Callback;
+using static Caldafen.PCSDK.Base;
 using Caldafen.PCSDK.Interop;
 using System;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Caldafen.PCSDK.Base;
+using static Caldafen.PCSDK.Base;
 
 namespace Caldafen.PCSDK.Interop
 {

@@ -1,7 +1,7 @@
 namespace Caldafen.PCSDK.Interop
 {
 	using static BaseCommon;
-	using Caldafen.PCSDK.V3.Base;
+	using static Caldafen.PCSDK.V3.Base;
 	using System;
 	using System.Runtime.InteropServices;
 	using System.Text;
@@ -1213,7 +1213,7 @@ namespace Caldafen.PCSDK.Interop
 				this.Ptr = ptr;
 			}
 			private IntPtr Ptr;
-			public static explicit operator IntPtr(NativeHandle<T> h)
+			public static implicit operator IntPtr(NativeHandle<T> h)
 			{
 				return h.Ptr;
 			}

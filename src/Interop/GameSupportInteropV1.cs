@@ -388,7 +388,7 @@ namespace Caldafen.PCSDK.Interop
                     stat = statNative.ToExtern();
                 }, outResult: ref callbackResult);
 
-                callbackWrapper.ManagedCallback?.Invoke(arg1: callbackResult, arg2: stat);
+                callbackWrapper.ManagedCallback?.Invoke(callbackResult, stat);
 
                 // Disposing after the call makes each registered callback one-shot.
                 callbackWrapper.Dispose();
@@ -443,7 +443,7 @@ namespace Caldafen.PCSDK.Interop
                     statValue = statValueNative.ToExtern();
                 }, outResult: ref callbackResult);
 
-                callbackWrapper.ManagedCallback?.Invoke(arg1: callbackResult, arg2: statValue);
+                callbackWrapper.ManagedCallback?.Invoke(callbackResult, statValue);
 
                 callbackWrapper.Dispose();
             }
@@ -492,7 +492,7 @@ namespace Caldafen.PCSDK.Interop
                     achievement = achievementNative.ToExtern();
                 }, outResult: ref callbackResult);
 
-                callbackWrapper.ManagedCallback?.Invoke(arg1: callbackResult, arg2: achievement);
+                callbackWrapper.ManagedCallback?.Invoke(callbackResult, achievement);
 
                 callbackWrapper.Dispose();
             }
@@ -557,7 +557,7 @@ namespace Caldafen.PCSDK.Interop
                     }
                 }, outResult: ref callbackResult);
 
-                callbackWrapper.ManagedCallback?.Invoke(arg1: callbackResult, arg2: achievementsExtern);
+                callbackWrapper.ManagedCallback?.Invoke(callbackResult, achievementsExtern);
 
                 callbackWrapper.Dispose();
             }
@@ -621,8 +621,8 @@ namespace Caldafen.PCSDK.Interop
 
                 // rankTotalCount is the total number of entries on the leaderboard, not the length
                 // of this page. For example, a page of 10 might come with a total of 250.
-                callbackWrapper.ManagedCallback?.Invoke(arg1: callbackResult, arg2: ranksExtern,
-                    arg3: rankTotalCount);
+                callbackWrapper.ManagedCallback?.Invoke(callbackResult, ranksExtern,
+                    rankTotalCount);
 
                 callbackWrapper.Dispose();
             }

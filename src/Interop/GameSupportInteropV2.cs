@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
-using Caldafen.PCSDK.V3.Base;
-using Caldafen.PCSDK.V3.GameSupport;
+using static Caldafen.PCSDK.V3.Base;
+using static Caldafen.PCSDK.V3.GameSupport;
 
 namespace Caldafen.PCSDK.Interop
 {

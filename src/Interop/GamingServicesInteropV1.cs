@@ -104,7 +104,7 @@ namespace Caldafen.PCSDK.Interop
 
                 // The JSON is passed on as received, without parsing; it may be null when the
                 // native side supplies none.
-                callbackWrapper.ManagedCallback?.Invoke(arg1: callbackResult, arg2: jsonString);
+                callbackWrapper.ManagedCallback?.Invoke(callbackResult, jsonString);
 
                 callbackWrapper.Dispose();
             }

@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 namespace Caldafen.PCSDK.Interop {
 	using static BaseCommon;
 	using static BaseInteropV2;
-	using V3.Base;
-	using V3.IAP;
+	using static V3.Base;
+	using static V3.IAP;
 
 	internal static class IAPInteropV2 {
 

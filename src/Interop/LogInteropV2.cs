@@ -3,8 +3,8 @@ namespace Caldafen.PCSDK.Interop
     using System;
     using System.Runtime.InteropServices;
     using static BaseCommon;
-    using Caldafen.PCSDK.V3.Base;
-    using Caldafen.PCSDK.V3.Log;
+    using static Caldafen.PCSDK.V3.Base;
+    using static Caldafen.PCSDK.V3.Log;
 
     // see - Log.h
     internal static class LogInteropV2

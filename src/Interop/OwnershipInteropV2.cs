@@ -3,8 +3,8 @@ namespace Caldafen.PCSDK.Interop
     using System;
     using System.Runtime.InteropServices;
     using static BaseCommon;
-    using Caldafen.PCSDK.V3.Base;
-    using Caldafen.PCSDK.V3.Ownership;
+    using static Caldafen.PCSDK.V3.Base;
+    using static Caldafen.PCSDK.V3.Ownership;
 
     // see - Ownership.h
     internal static class OwnershipInteropV2

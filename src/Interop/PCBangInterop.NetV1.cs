@@ -3,9 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace Caldafen.PCSDK.Interop
 {
-	using Base;
+	using static Base;
 
-	using PCBang;
+	using static PCBang;
 
 	/// <summary>
 	/// Static bindings and native-to-managed handlers for the café benefit library; every call uses

@@ -4,8 +4,8 @@ namespace Caldafen.PCSDK.Interop
     using System.Runtime.InteropServices;
     using static BaseCommon;
     using static BaseInteropV2;
-    using Caldafen.PCSDK.V3.Base;
-    using Caldafen.PCSDK.V3.PCBang;
+    using static Caldafen.PCSDK.V3.Base;
+    using static Caldafen.PCSDK.V3.PCBang;
 
     /// <summary>
     /// P/Invoke bindings and callback glue for the café login, logout and status calls. All entry

@@ -2,8 +2,8 @@ namespace Caldafen.PCSDK.Interop
 {
     using System;
     using System.Runtime.InteropServices;
-    using Base;
-    using View;
+    using static Base;
+    using static View;
     using static BaseCommon;
 
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Caldafen.PCSDK.Interop;
-using Caldafen.PCSDK.V3.Base;
+using static Caldafen.PCSDK.V3.Base;
 
 #pragma warning disable 0414
 namespace Caldafen.PCSDK.V3

@@ -848,7 +848,7 @@ namespace Caldafen.PCSDK.V3
           // FetchShopCategories is 2000. Convert.ToUInt32 would throw OverflowException for the
           // Invalid value of -1, but only the defined positive codes are used here.
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchShopCategories), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchShopCategories), ex),
             default(IAP.ICaldafenShopCategoryList));
         }
       }
@@ -886,7 +886,7 @@ namespace Caldafen.PCSDK.V3
         if (onFinished != null)
         {
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchProducts), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchProducts), ex),
             default(IAP.ICaldafenProductList));
         }
         return;
@@ -1018,7 +1018,7 @@ namespace Caldafen.PCSDK.V3
         if (onFinished != null)
         {
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_StartPurchase), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_StartPurchase), ex),
             default(IAP.ICaldafenStartPurchaseOutcome));
         }
         return;
@@ -1082,7 +1082,7 @@ namespace Caldafen.PCSDK.V3
         if (onFinished != null)
         {
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_ConfirmPurchase), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_ConfirmPurchase), ex),
             default(IAP.ICaldafenConfirmPurchaseOutcome));
         }
         return;
@@ -1124,7 +1124,7 @@ namespace Caldafen.PCSDK.V3
         if (onFinished != null)
         {
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchInventory), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchInventory), ex),
             default(IAP.ICaldafenInventoryList));
         }
       }
@@ -1179,7 +1179,7 @@ namespace Caldafen.PCSDK.V3
         if (onFinished != null)
         {
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchTermsAgreement), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_FetchTermsAgreement), ex),
             default(IAP.ICaldafenTermsAgreementOutcome));
         }
         return;
@@ -1238,7 +1238,7 @@ namespace Caldafen.PCSDK.V3
         if (onFinished != null)
         {
           onFinished(
-            Caldafen.PCSDK.V3.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_WithdrawGame), ex),
+            Caldafen.PCSDK.BaseUtil.CreateManagedCallbackResultV2("IAPSDK_NET", Convert.ToUInt32(IAP.ECaldafenIAPMethodCode.k_ECaldafenIAPMethodCode_WithdrawGame), ex),
             default(IAP.ICaldafenWithdrawGameOutcome));
         }
         return;

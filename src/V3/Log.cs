@@ -1,5 +1,5 @@
 using System;
-using Caldafen.PCSDK.Interop.BaseInteropV2;
+using static Caldafen.PCSDK.Interop.BaseInteropV2;
 
 using static Caldafen.PCSDK.Interop.LogInteropV2;
 using ICaldafenSendLogParamRaw = Caldafen.PCSDK.Interop.LogInteropV2.ICaldafenSendLogParamRaw;
@@ -36,11 +36,11 @@ namespace Caldafen.PCSDK.V3
                     // The wrapper carries a CallerIdentifier that the shared static s_onSendLogRaw
                     // receives back, so one raw callback can serve many pending requests.
                     var pOnSendLog = new OnSendLogCallbackWrapper(onFinished);
-                    Caldafen_SendLog(paramRaw, s_onSendLogRaw, pOnSendLog.CallerIdentifier);
+                    Interop.LogInteropV2.Caldafen_SendLog(paramRaw, s_onSendLogRaw, pOnSendLog.CallerIdentifier);
                 }
                 else
                 {
-                    Caldafen_SendLog(paramRaw, null, default);
+                    Interop.LogInteropV2.Caldafen_SendLog(paramRaw, null, default);
                 }
             }
             catch (Exception e)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Caldafen.PCSDK.Interop.BaseInteropV2;
+using static Caldafen.PCSDK.Interop.BaseInteropV2;
 
 using static Caldafen.PCSDK.Interop.OwnershipInteropV2;
 using ICaldafenOwnershipRaw = Caldafen.PCSDK.Interop.OwnershipInteropV2.ICaldafenOwnershipRaw;
@@ -33,11 +33,11 @@ namespace Caldafen.PCSDK.V3
                 if (onFinished != null)
                 {
                     var pOnOwnershipList = new OnOwnershipListCallbackWrapper(onFinished);
-                    Caldafen_FetchOwnerships(default, s_onOwnershipListRaw, pOnOwnershipList.CallerIdentifier);
+                    Interop.OwnershipInteropV2.Caldafen_FetchOwnerships(default, s_onOwnershipListRaw, pOnOwnershipList.CallerIdentifier);
                 }
                 else
                 {
-                    Caldafen_FetchOwnerships(default, null, default);
+                    Interop.OwnershipInteropV2.Caldafen_FetchOwnerships(default, null, default);
                 }
             }
             catch (Exception e)

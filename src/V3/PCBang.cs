@@ -1,5 +1,5 @@
 using System;
-using Caldafen.PCSDK.Interop.BaseInteropV2;
+using static Caldafen.PCSDK.Interop.BaseInteropV2;
 
 using static Caldafen.PCSDK.Interop.PCBangInteropV2;
 using ICaldafenPCBangLoginOutcomeRaw = Caldafen.PCSDK.Interop.PCBangInteropV2.ICaldafenPCBangLoginOutcomeRaw;
@@ -40,12 +40,12 @@ namespace Caldafen.PCSDK.V3
                     // The login callback fires once with the outcome; the refresh callback stays
                     // registered for later benefit changes, each found by its own caller
                     // identifier.
-                    Caldafen_PCBangLogin(default, s_onPCBangLoginRaw, s_onRefreshPCBangBenefitRaw, 
+                    Interop.PCBangInteropV2.Caldafen_PCBangLogin(default, s_onPCBangLoginRaw, s_onRefreshPCBangBenefitRaw, 
                         pOnUserLogin.CallerIdentifier, pOnRefreshBenefit.CallerIdentifier);
                 }
                 else
                 {
-                    Caldafen_PCBangLogin(default, null, null,
+                    Interop.PCBangInteropV2.Caldafen_PCBangLogin(default, null, null,
                         default, default);
                 }
 
@@ -83,11 +83,11 @@ namespace Caldafen.PCSDK.V3
                 if (onFinished != null)
                 {
                     var pOnFinished = new OnPCBangLogoutCallbackWrapper(onFinished);
-                    Caldafen_PCBangLogout(default, s_onPCBangLogoutRaw, pOnFinished.CallerIdentifier);
+                    Interop.PCBangInteropV2.Caldafen_PCBangLogout(default, s_onPCBangLogoutRaw, pOnFinished.CallerIdentifier);
                 }
                 else
                 {
-                    Caldafen_PCBangLogout(default, null, default);
+                    Interop.PCBangInteropV2.Caldafen_PCBangLogout(default, null, default);
                 }
             }
             catch (Exception e)
@@ -113,11 +113,11 @@ namespace Caldafen.PCSDK.V3
                 if (onFinished != null)
                 {
                     var pOnFinished = new OnPCBangCheckStatusCallbackWrapper(onFinished);
-                    Caldafen_PCBangCheckStatus(default, s_onPCBangCheckStatusRaw, pOnFinished.CallerIdentifier);
+                    Interop.PCBangInteropV2.Caldafen_PCBangCheckStatus(default, s_onPCBangCheckStatusRaw, pOnFinished.CallerIdentifier);
                 }
                 else
                 {
-                    Caldafen_PCBangCheckStatus(default, null, default);
+                    Interop.PCBangInteropV2.Caldafen_PCBangCheckStatus(default, null, default);
                 }
             }
             catch (Exception e)
