@@ -269,7 +269,7 @@ namespace Caldafen.PCSDK
             }
             public override Type GetManagedCallbackType()
             {
-                return ManagedCallback.GetType();
+                return typeof(TManagedCallback);
             }
         }
         public interface IFromCpp<Managed>
