@@ -147,12 +147,16 @@ static uint32_t open_url(const u16 *url)
     return RC_SUCCESS;
 }
 
-/* Registration before the start is answered NOT_INITIALIZED and kept nowhere. */
+/* Registration before the start is answered NOT_INITIALIZED, with an empty payload, and kept
+ * nowhere. */
+static const int g_noticeKind[N_COUNT] = { K_ACCESS_TOKEN, K_OVER_IMMERSION, K_SHUTDOWN, K_VIETNAM_AGE_RATING, K_VIETNAM_OVER_IMMERSION };
 static void register_notice(bool v3, int kind, void *fn, void *userData)
 {
     if (!g_base.initialized) {
-        Job *j = v3 ? v3_job(fn, 2, g_noticeMethod[kind], RC_NOT_INITIALIZED, userData, 0, 0, 0)
-                    : v1_job(fn, 2, SDK, g_noticeMethod[kind], RC_NOT_INITIALIZED, userData, 0, 0, 0);
+        void *empty = v3 ? (void *)obj_new(g_noticeKind[kind], false) : calloc(1, 256); /* zeroed: no deleter, no strings */
+        Job *j = v3 ? v3_job(fn, 2, g_noticeMethod[kind], RC_NOT_INITIALIZED, userData, (intptr_t)empty, 0, 0)
+                    : v1_job(fn, 2, SDK, g_noticeMethod[kind], RC_NOT_INITIALIZED, userData, (intptr_t)empty, 0, 0);
+        job_own(j, empty, v3 ? release_obj : free);
         job_push(j);
         return;
     }
@@ -501,9 +505,8 @@ V3_GET_S(ICaldafenVietnamOverimmersionInfo, GetLanguage, 2)
 static Obj *notice_payload(int kind)
 {
     static const char *const rows[N_COUNT] = { "token", "notice_over_immersion", "notice_shutdown", "notice_vietnam_age_rating", "notice_vietnam_over_immersion" };
-    static const int kinds[N_COUNT] = { K_ACCESS_TOKEN, K_OVER_IMMERSION, K_SHUTDOWN, K_VIETNAM_AGE_RATING, K_VIETNAM_OVER_IMMERSION };
     const Row *row = data_first(rows[kind]);
-    Obj *o = obj_new(kinds[kind], false);
+    Obj *o = obj_new(g_noticeKind[kind], false);
     switch (kind) {
     case N_TOKEN: o->s[0] = u16dup(g_base.token); o->i[0] = token_expire_in(); break;
     case N_OVER_IMMERSION: o->s[0] = row_u16(row, "message"); o->i[0] = row_int(row, "elapsed_hours", 0); o->i[1] = row_int(row, "min_exposure_seconds", 0); break;
