@@ -115,6 +115,26 @@ static u16 *cloud_path(void)
 
 static const char *version_text(void) { return "3.0.0-stand-in"; }
 
+V1Result module_start(const char *sdk, bool *started)
+{
+    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : *started ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
+    if (rc == RC_SUCCESS) *started = true;
+    return v1_result(sdk, M_INITIALIZE, rc);
+}
+V1Result module_stop(const char *sdk, bool *started)
+{
+    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !*started ? RC_NOT_INITIALIZED : RC_SUCCESS;
+    *started = false;
+    return v1_result(sdk, M_UNINITIALIZE, rc);
+}
+V1Result module_version(const char *sdk, u16 *buf, uint32_t size)
+{
+    u16 *v = u16from(version_text());
+    V1Result r = v1_result(sdk, M_GET_VERSION, copy_out(buf, size, v, false));
+    free(v);
+    return r;
+}
+
 static uint32_t set_language(const char *lang)
 {
     for (size_t i = 0; i < sizeof g_languages / sizeof *g_languages; i++)
@@ -246,13 +266,7 @@ EXPORT V1Result CaldafenAPI_GetCloudSavingPath(u16 *buf, uint32_t length)
     free(path);
     return r;
 }
-EXPORT V1Result CaldafenAPI_BaseGetVersion(u16 *buf, uint32_t size)
-{
-    u16 *v = u16from(version_text());
-    V1Result r = v1_result(SDK, M_GET_VERSION, copy_out(buf, size, v, false));
-    free(v);
-    return r;
-}
+EXPORT V1Result CaldafenAPI_BaseGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 EXPORT V1Result CaldafenAPI_GetUser(UserV1 *u)
 {

@@ -15,7 +15,7 @@
 #include <time.h>
 
 #define SDK "GameSupportSDK"
-enum { M_INITIALIZE = 1, M_UNINITIALIZE = 2, M_GET_VERSION = 5, M_STAT = 80, M_MODIFY_STAT = 81, M_ACHIEVEMENT = 82, M_ALL_ACHIEVEMENT = 83, M_RANK = 84 };
+enum { M_STAT = 80, M_MODIFY_STAT = 81, M_ACHIEVEMENT = 82, M_ALL_ACHIEVEMENT = 83, M_RANK = 84 };
 enum { M3_FETCH_STAT = 5000, M3_SET_STAT, M3_FETCH_ACHIEVEMENT, M3_FETCH_ACHIEVEMENTS, M3_FETCH_RANKING };
 enum { K_STAT_FULL_ID = 5000, K_STAT, K_SET_STAT_OUTCOME, K_CONDITION, K_ACHIEVEMENT, K_RANK, K_ACHIEVEMENT_LIST, K_RANKING };
 
@@ -231,26 +231,9 @@ static void push_v1(void *fn, int nargs, uint32_t method, uint32_t rc, void *use
     job_push(j);
 }
 
-EXPORT V1Result CaldafenAPI_GameSupportInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_started ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
-    if (rc == RC_SUCCESS) g_started = true;
-    return v1_result(SDK, M_INITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_GameSupportUnInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_started ? RC_NOT_INITIALIZED : RC_SUCCESS;
-    g_started = false;
-    return v1_result(SDK, M_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_GameSupportGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_GameSupportInitialize(void) { return module_start(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_GameSupportUnInitialize(void) { return module_stop(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_GameSupportGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 EXPORT void CaldafenAPI_Stat(const u16 *statId, void *fn, void *userData)
 {

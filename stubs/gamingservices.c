@@ -8,32 +8,15 @@
 #include <string.h>
 
 #define SDK "GamingServicesSDK"
-enum { M_INITIALIZE = 1, M_UNINITIALIZE = 2, M_GET_VERSION = 5, M_FETCH_CHARACTER = 80 };
+enum { M_FETCH_CHARACTER = 80 };
 
 static bool g_started; /* GamingServices_Initialize */
 static void reset(void) { g_started = false; }
 __attribute__((constructor)) static void reg(void) { register_reset(reset); }
 
-EXPORT V1Result CaldafenAPI_GamingServicesInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_started ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
-    if (rc == RC_SUCCESS) g_started = true;
-    return v1_result(SDK, M_INITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_GamingServicesUnInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_started ? RC_NOT_INITIALIZED : RC_SUCCESS;
-    g_started = false;
-    return v1_result(SDK, M_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_GamingServicesGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_GamingServicesInitialize(void) { return module_start(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_GamingServicesUnInitialize(void) { return module_stop(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_GamingServicesGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 static void json_str(FILE *f, const char *s)
 {

@@ -15,7 +15,7 @@
 #define SDK "IAPSDK"
 /* V1 method codes (IAP.IAPSDKMethod) and V3 method codes (V3.IAP.ECaldafenIAPMethodCode) */
 enum {
-    M1_INITIALIZE = 1, M1_UNINITIALIZE = 2, M1_GET_VERSION = 5, M1_FETCH_SHOP_CATEGORIES = 80, M1_FETCH_PRODUCTS = 81,
+    M1_INITIALIZE = 1, M1_FETCH_SHOP_CATEGORIES = 80, M1_FETCH_PRODUCTS = 81,
     M1_START_PURCHASE = 82, M1_CONFIRM_PURCHASE = 83, M1_FETCH_INVENTORY = 84, M1_FETCH_TERMS_AGREEMENT = 85,
     M1_START_PAYMENT = 86, M1_FETCH_VOIDED_PURCHASES = 87, M1_CLOSE_ALL_POPUPS = 88, M1_WITHDRAW_GAME = 89
 };
@@ -386,20 +386,8 @@ static uint32_t v1_start(const u16 *shopKey)
 }
 EXPORT V1Result CaldafenAPI_IAPInitialize(const u16 *shopKey) { return v1_result(SDK, M1_INITIALIZE, v1_start(shopKey)); }
 EXPORT V1Result CaldafenAPI_IAPInitializeWithWndInfo(const u16 *shopKey, void *mainWnd) { (void)mainWnd; return v1_result(SDK, M1_INITIALIZE, v1_start(shopKey)); }
-EXPORT V1Result CaldafenAPI_IAPUnInitialize(void)
-{
-    uint32_t rc = g_iap.v1Started ? RC_SUCCESS : RC_NOT_INITIALIZED;
-    g_iap.v1Started = false;
-    return v1_result(SDK, M1_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_IAPGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M1_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M1_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_IAPUnInitialize(void) { return module_stop(SDK, &g_iap.v1Started); }
+EXPORT V1Result CaldafenAPI_IAPGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 EXPORT void CaldafenAPI_FetchShopCategories(void *fn, void *userData)
 {

@@ -9,7 +9,7 @@
 #include <stdlib.h>
 
 #define SDK "LogSDK"
-enum { M_INITIALIZE = 1, M_UNINITIALIZE = 2, M_GET_VERSION = 5, M_SEND = 80, M3_SEND_LOG = 6000 };
+enum { M_SEND = 80, M3_SEND_LOG = 6000 };
 
 static bool g_started; /* V1 module started (Log_Initialize) */
 static void reset(void) { g_started = false; }
@@ -55,26 +55,9 @@ typedef struct {
 } LogSendParamV1;
 #pragma pack(pop)
 
-EXPORT V1Result CaldafenAPI_LogInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_started ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
-    if (rc == RC_SUCCESS) g_started = true;
-    return v1_result(SDK, M_INITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_LogUnInitialize(void)
-{
-    uint32_t rc = g_started ? RC_SUCCESS : RC_NOT_INITIALIZED;
-    g_started = false;
-    return v1_result(SDK, M_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_LogGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_LogInitialize(void) { return module_start(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_LogUnInitialize(void) { return module_stop(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_LogGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 EXPORT void CaldafenAPI_LogSend(LogSendParamV1 *p, void *fn, void *userData)
 {

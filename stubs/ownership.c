@@ -7,7 +7,7 @@
 #include <stdlib.h>
 
 #define SDK "OwnershipSDK"
-enum { M_INITIALIZE = 1, M_UNINITIALIZE = 2, M_GET_VERSION = 5, M_OWNERSHIP_LIST = 80, M3_FETCH_OWNERSHIPS = 4000 };
+enum { M_OWNERSHIP_LIST = 80, M3_FETCH_OWNERSHIPS = 4000 };
 enum { K_OWNERSHIP_LIST = 4001 };
 
 static bool g_started; /* V1 module started (Ownership_Initialize) */
@@ -15,26 +15,9 @@ static void reset(void) { g_started = false; }
 __attribute__((constructor)) static void reg(void) { register_reset(reset); }
 
 /* ================= V1 ================= */
-EXPORT V1Result CaldafenAPI_OwnershipInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_started ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
-    if (rc == RC_SUCCESS) g_started = true;
-    return v1_result(SDK, M_INITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_OwnershipUnInitialize(void)
-{
-    uint32_t rc = g_started ? RC_SUCCESS : RC_NOT_INITIALIZED;
-    g_started = false;
-    return v1_result(SDK, M_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_OwnershipGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_OwnershipInitialize(void) { return module_start(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_OwnershipUnInitialize(void) { return module_stop(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_OwnershipGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 /* The callback gets (result, entries, count): always no entries. */
 EXPORT void CaldafenAPI_OwnershipList(void *fn, void *userData)

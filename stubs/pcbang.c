@@ -51,26 +51,9 @@ static void push_v1(void *fn, uint32_t method, uint32_t rc, void *userData, void
 /* a payload saying PCBANG_FREE, the rest 0 */
 static void *free_v1(size_t size) { HeadV1 *p = calloc(1, size); p->premiumStatus = PCBANG_FREE; return p; }
 
-EXPORT V1Result CaldafenAPI_PCBangInitialize(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_started ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
-    if (rc == RC_SUCCESS) g_started = true;
-    return v1_result(SDK, M_INITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_PCBangUnInitialize(void)
-{
-    uint32_t rc = g_started ? RC_SUCCESS : RC_NOT_INITIALIZED;
-    g_started = false;
-    return v1_result(SDK, M_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_PCBangGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_PCBangInitialize(void) { return module_start(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_PCBangUnInitialize(void) { return module_stop(SDK, &g_started); }
+EXPORT V1Result CaldafenAPI_PCBangGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 EXPORT void CaldafenAPI_PCBangLogin(void *onLogin, void *onRefresh, void *userData1, void *userData2)
 {

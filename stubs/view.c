@@ -12,7 +12,7 @@
 #include <time.h>
 
 #define SDK "ViewSDK"
-enum { M_INITIALIZE = 1, M_UNINITIALIZE = 2, M_GET_VERSION = 5, M_SET_POPUP_DISALLOWED = 160, M_CLOSE_ALL_POPUPS = 161, M_FETCH_WEB_OPEN_KEY = 162 };
+enum { M_SET_POPUP_DISALLOWED = 160, M_CLOSE_ALL_POPUPS = 161, M_FETCH_WEB_OPEN_KEY = 162 };
 enum { V1_NO_POPUP_DATA = 87, V3_METHOD_SET_POPUP_DISALLOWED = 1005 };
 enum { P_AUTO, P_MANUAL, P_NEWS, P_COUPON, P_VERIFY };
 static const char *const g_kinds[] = { "auto", "manual", "news", "coupon" };
@@ -98,28 +98,10 @@ typedef struct { uint32_t popupId, days; } DisallowedV1;
 
 static uint32_t v1_ready(void) { return !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_viewInitialized ? RC_NOT_INITIALIZED : RC_SUCCESS; }
 
-static V1Result view_init(void)
-{
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_viewInitialized ? RC_ALREADY_INITIALIZED : RC_SUCCESS;
-    if (rc == RC_SUCCESS) g_viewInitialized = true;
-    return v1_result(SDK, M_INITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_ViewInitialize(void) { return view_init(); }
-EXPORT V1Result CaldafenAPI_ViewInitializeWithWndInfo(void *mainWnd) { (void)mainWnd; return view_init(); } /* nothing is drawn */
-EXPORT V1Result CaldafenAPI_ViewUnInitialize(void)
-{
-    uint32_t rc = g_viewInitialized ? RC_SUCCESS : RC_NOT_INITIALIZED;
-    g_viewInitialized = false;
-    return v1_result(SDK, M_UNINITIALIZE, rc);
-}
-EXPORT V1Result CaldafenAPI_ViewGetVersion(u16 *buf, uint32_t size)
-{
-    if (!buf || !size) return v1_result(SDK, M_GET_VERSION, RC_INVALID_PARAM);
-    u16 *v = u16from("3.0.0-stand-in");
-    u16copy(buf, size, v);
-    free(v);
-    return v1_result(SDK, M_GET_VERSION, RC_SUCCESS);
-}
+EXPORT V1Result CaldafenAPI_ViewInitialize(void) { return module_start(SDK, &g_viewInitialized); }
+EXPORT V1Result CaldafenAPI_ViewInitializeWithWndInfo(void *mainWnd) { (void)mainWnd; return module_start(SDK, &g_viewInitialized); } /* nothing is drawn */
+EXPORT V1Result CaldafenAPI_ViewUnInitialize(void) { return module_stop(SDK, &g_viewInitialized); }
+EXPORT V1Result CaldafenAPI_ViewGetVersion(u16 *buf, uint32_t size) { return module_version(SDK, buf, size); }
 
 /* The finished callback; then an opened popup keeps its destroy job until it closes, and a popup
  * not opened gets its destroy callback at once with POPUP_NOT_CREATED. */
