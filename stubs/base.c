@@ -121,9 +121,10 @@ V1Result module_start(const char *sdk, bool *started)
     if (rc == RC_SUCCESS) *started = true;
     return v1_result(sdk, M_INITIALIZE, rc);
 }
+uint32_t module_ready(bool started) { return !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !started ? RC_NOT_INITIALIZED : RC_SUCCESS; }
 V1Result module_stop(const char *sdk, bool *started)
 {
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !*started ? RC_NOT_INITIALIZED : RC_SUCCESS;
+    uint32_t rc = module_ready(*started);
     *started = false;
     return v1_result(sdk, M_UNINITIALIZE, rc);
 }

@@ -33,8 +33,7 @@ __attribute__((constructor)) static void reg(void) { register_reset(reset); }
 /* V1 calls need Base and this module started; V3 calls need Base. */
 static uint32_t check(bool v1)
 {
-    if (!g_base.initialized) return v1 ? RC_BASE_NOT_INITIALIZED : RC_NOT_INITIALIZED;
-    return v1 && !g_started ? RC_NOT_INITIALIZED : RC_SUCCESS;
+    return v1 ? module_ready(g_started) : g_base.initialized ? RC_SUCCESS : RC_NOT_INITIALIZED;
 }
 
 static const Row *find(const char *kind, const char *id)

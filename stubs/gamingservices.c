@@ -30,8 +30,8 @@ static void json_str(FILE *f, const char *s)
 static uint32_t characters(const u16 *world16, const u16 *channel16, char **json)
 {
     *json = NULL;
-    if (!g_base.initialized) return RC_BASE_NOT_INITIALIZED;
-    if (!g_started) return RC_NOT_INITIALIZED;
+    uint32_t rc = module_ready(g_started);
+    if (rc != RC_SUCCESS) return rc;
     if (u16empty(world16)) return RC_INVALID_PARAM;
     char *world = u8from(world16), *channel = u8from(channel16);
     size_t len;

@@ -38,7 +38,7 @@ static struct { bool v1Started; Obj *txns; long long serial; } g_iap;
 static void iap_reset(void) { obj_free(g_iap.txns); memset(&g_iap, 0, sizeof g_iap); }
 __attribute__((constructor)) static void reg(void) { register_reset(iap_reset); }
 
-static uint32_t v1_ready(void) { return !g_base.initialized ? RC_BASE_NOT_INITIALIZED : g_iap.v1Started ? RC_SUCCESS : RC_NOT_INITIALIZED; }
+static uint32_t v1_ready(void) { return module_ready(g_iap.v1Started); }
 /* V3 has no store start of its own: the shop key given to Caldafen_Initialize opens the store. */
 static uint32_t v3_ready(void) { return g_base.initialized && !u16empty(g_base.shopKey) ? RC_SUCCESS : RC_NOT_INITIALIZED; }
 

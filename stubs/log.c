@@ -61,7 +61,8 @@ EXPORT V1Result CaldafenAPI_LogGetVersion(u16 *buf, uint32_t size) { return modu
 
 EXPORT void CaldafenAPI_LogSend(LogSendParamV1 *p, void *fn, void *userData)
 {
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_started ? RC_NOT_INITIALIZED : !p ? RC_INVALID_PARAM : RC_SUCCESS;
+    uint32_t rc = module_ready(g_started);
+    if (rc == RC_SUCCESS && !p) rc = RC_INVALID_PARAM;
     if (rc == RC_SUCCESS) {
         u16 *const s[12] = { p->mktType1, p->mktId1, p->mktType2, p->mktId2, p->gameVersion, p->logGroupId,
                              p->serverCd, p->serverCdDet, p->lvCd, p->lvCdDet, NULL, p->contents };

@@ -22,8 +22,7 @@ EXPORT V1Result CaldafenAPI_OwnershipGetVersion(u16 *buf, uint32_t size) { retur
 /* The callback gets (result, entries, count): always no entries. */
 EXPORT void CaldafenAPI_OwnershipList(void *fn, void *userData)
 {
-    uint32_t rc = !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_started ? RC_NOT_INITIALIZED : RC_SUCCESS;
-    job_push(v1_job(fn, 3, SDK, M_OWNERSHIP_LIST, rc, userData, 0, 0, 0));
+    job_push(v1_job(fn, 3, SDK, M_OWNERSHIP_LIST, module_ready(g_started), userData, 0, 0, 0));
 }
 
 /* ================= V3 ================= */

@@ -40,7 +40,7 @@ typedef struct { void (*deleter)(void *); int32_t premiumStatus, pcBangSerialNum
 typedef struct { void (*deleter)(void *); int32_t premiumStatus, remainTime; } BenefitV1;
 #pragma pack(pop)
 
-static uint32_t gate_v1(void) { return !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_started ? RC_NOT_INITIALIZED : RC_SUCCESS; }
+static uint32_t gate_v1(void) { return module_ready(g_started); }
 
 static void push_v1(void *fn, uint32_t method, uint32_t rc, void *userData, void *payload)
 {

@@ -80,6 +80,7 @@ V1Result v1_result(const char *sdk, uint32_t method, uint32_t code);
 void CaldafenAPI_FreeStruct(void *ptr);
 /* V1 module start and stop: only after Base (BASE_NOT_INITIALIZED), once (ALREADY_INITIALIZED);
  * *started is the module's flag. The version is the stand-in's, cut to the buffer. */
+uint32_t module_ready(bool started);       /* a V1 module call: Base, then the module started */
 V1Result module_start(const char *sdk, bool *started);
 V1Result module_stop(const char *sdk, bool *started);
 V1Result module_version(const char *sdk, u16 *buf, uint32_t size);         /* calls the deleter a V1 out-struct starts with */

@@ -96,7 +96,7 @@ static u16 *sim_key(bool compare) { return derive_key("sim|%llu|%s", player_id()
 typedef struct { uint32_t popupId, days; } DisallowedV1;
 #pragma pack(pop)
 
-static uint32_t v1_ready(void) { return !g_base.initialized ? RC_BASE_NOT_INITIALIZED : !g_viewInitialized ? RC_NOT_INITIALIZED : RC_SUCCESS; }
+static uint32_t v1_ready(void) { return module_ready(g_viewInitialized); }
 
 EXPORT V1Result CaldafenAPI_ViewInitialize(void) { return module_start(SDK, &g_viewInitialized); }
 EXPORT V1Result CaldafenAPI_ViewInitializeWithWndInfo(void *mainWnd) { (void)mainWnd; return module_start(SDK, &g_viewInitialized); } /* nothing is drawn */
