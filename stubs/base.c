@@ -40,10 +40,12 @@ unsigned long long player_id(void) { return (unsigned long long)row_int(data_fir
 
 static void set_held(u16 **field, const u16 *value) { free(*field); *field = u16dup(value ? value : U16_EMPTY); }
 
-/* Keeps the params that a later start without params relies on; empty required params are refused. */
+/* Keeps the params that a later start without params relies on; empty required params are refused.
+ * A running session keeps the values it started with. */
 static uint32_t hold_params(const u16 *env, const u16 *gameId, const u16 *appKey, const u16 *platform)
 {
     if (u16empty(gameId) || u16empty(appKey)) return RC_INVALID_PARAM;
+    if (g_base.initialized) return RC_SUCCESS;
     set_held(&g_base.environment, env);
     set_held(&g_base.gameId, gameId);
     set_held(&g_base.appKey, appKey);
@@ -66,7 +68,8 @@ static uint32_t start(void)
     if (u16empty(g_base.gameId) || u16empty(g_base.appKey)) return RC_INVALID_PARAM;
     data_load();
     g_base.initialized = true;
-    g_base.sessionNo = ((unsigned long long)time(NULL) << 20) ^ ((unsigned long long)getpid() << 8) ^ (g_base.sessionNo + 1);
+    static unsigned long long starts;
+    g_base.sessionNo = ((unsigned long long)time(NULL) << 20) ^ ((unsigned long long)getpid() << 8) ^ ++starts;
     g_base.tokenSerial = 0;
     issue_token();
     return RC_SUCCESS;
@@ -85,7 +88,6 @@ static uint32_t stop(void)
     for (size_t i = 0; i < sizeof held / sizeof *held; i++) { free(*held[i]); *held[i] = NULL; }
     free(g_base.language); g_base.language = NULL;
     free(g_base.worldId); g_base.worldId = NULL;
-    free(g_base.openUrl); g_base.openUrl = NULL;
     g_base.characterNo = 0;
     g_base.mainWnd = NULL;
     g_base.initialized = false;
@@ -158,15 +160,10 @@ static uint32_t set_game_profile(const u16 *worldId, long long characterNo)
     return RC_SUCCESS;
 }
 
-/* An empty page is refused; otherwise the page is recorded as open. */
-static uint32_t open_url(const u16 *url)
-{
-    if (!g_base.initialized) return RC_NOT_INITIALIZED;
-    if (u16empty(url)) return RC_INVALID_PARAM;
-    free(g_base.openUrl);
-    g_base.openUrl = u8from(url);
-    return RC_SUCCESS;
-}
+/* An empty page is refused at once; an opened page stays open in the overlay, and its callback
+ * fires when the page closes with the popups (or is dropped unfired when Base stops). */
+static uint32_t open_url(const u16 *url) { return !g_base.initialized ? RC_NOT_INITIALIZED : u16empty(url) ? RC_INVALID_PARAM : RC_SUCCESS; }
+static void open_page(Job *j, uint32_t rc) { if (rc == RC_SUCCESS) popup_open(j); else job_push(j); }
 
 /* Registration before the start is answered NOT_INITIALIZED, with an empty payload, and kept
  * nowhere. */
@@ -340,7 +337,8 @@ EXPORT V1Result CaldafenAPI_SetGameProfile(GameProfileV1 *p) { return v1_result(
 
 EXPORT void CaldafenAPI_OpenExternalUrl(const u16 *url, void *fn, void *userData)
 {
-    job_push(v1_job(fn, 1, SDK, M_OPEN_EXTERNAL_URL, open_url(url), userData, 0, 0, 0));
+    uint32_t rc = open_url(url);
+    open_page(v1_job(fn, 1, SDK, M_OPEN_EXTERNAL_URL, rc, userData, 0, 0, 0), rc);
 }
 
 EXPORT void CaldafenAPI_AccessTokenRenewed(void *fn, void *userData) { register_notice(false, N_TOKEN, fn, userData); }
@@ -475,7 +473,8 @@ EXPORT Obj *Caldafen_SetGameProfile(Obj *p) { return v3_result(M_SET_GAME_PROFIL
 
 EXPORT void Caldafen_OpenExternalUrl(const u16 *url, void *fn, void *userData)
 {
-    job_push(v3_job(fn, 2, M_OPEN_EXTERNAL_URL, open_url(url), userData, 0, 0, 0));
+    uint32_t rc = open_url(url);
+    open_page(v3_job(fn, 2, M_OPEN_EXTERNAL_URL, rc, userData, 0, 0, 0), rc);
 }
 
 EXPORT void Caldafen_AccessTokenRenewed(void *param, void *fn, void *userData) { (void)param; register_notice(true, N_TOKEN, fn, userData); }
@@ -588,12 +587,10 @@ EXPORT bool CaldafenStub_PushNotice(int kind)
     return true;
 }
 
-/* Closes every popup the stand-in's overlay holds open; their destroy callbacks fire. */
+/* Closes every popup and external page the stand-in's overlay holds open; their callbacks fire. */
 EXPORT Obj *Caldafen_CloseAllPopups(void)
 {
     if (!g_base.initialized) return v3_result(M_CLOSE_ALL_POPUPS, RC_NOT_INITIALIZED);
     popups_close_all();
-    free(g_base.openUrl);
-    g_base.openUrl = NULL;
     return v3_result(M_CLOSE_ALL_POPUPS, RC_SUCCESS);
 }

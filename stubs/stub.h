@@ -52,7 +52,6 @@ typedef struct {
     u16 *language;
     u16 *worldId;
     long long characterNo;
-    char *openUrl;                          /* last external page opened */
 } BaseState;
 extern BaseState g_base;
 unsigned long long player_id(void);        /* the data file's user id */

@@ -22,6 +22,13 @@ namespace Caldafen.PCSDK.Tests
                 (r, restart) => answers.Add((r.result.resultCode, restart)));
             Base_RunCallback();
             Assert.Equal(new[] { (0u, true), (0u, true), (0u, true), (Code(BaseSDKResultCode.INVALID_PARAM), true) }, answers);
+
+            // a check while the session runs leaves its game alone
+            StartV1();
+            Assert.True(Base_RestartAppIfNecessary(V1Param("OTHER_GAME")));
+            string path = "";
+            Assert.True(Base_GetCloudSavingPath(ref path, 512).IsSuccessful());
+            Assert.Contains("/" + GameId + "/", path);
         }
 
         [Fact]
@@ -194,15 +201,19 @@ namespace Caldafen.PCSDK.Tests
     public class BaseExternalUrlTests : StandIn
     {
         [Fact]
-        public void V1ExternalUrlCallsBackOnceAndRefusesAnEmptyUrl()
+        public void V1ExternalUrlCallsBackOnceWhenThePageClosesAndRefusesAnEmptyUrlAtOnce()
         {
             StartV1();
             var codes = new List<uint>();
             Base_OpenExternalUrl("https://example.invalid/notice", r => codes.Add(r.result.resultCode));
             Base_OpenExternalUrl("", r => codes.Add(r.result.resultCode));
             Base_RunCallback();
+            Assert.Equal(new[] { Code(BaseSDKResultCode.INVALID_PARAM) }, codes);
+            Assert.True(View.View_Initialize().IsSuccessful());
+            Assert.True(View.View_CloseAllPopups().IsSuccessful());
+            Assert.True(View.View_CloseAllPopups().IsSuccessful());
             Base_RunCallback();
-            Assert.Equal(new[] { 0u, Code(BaseSDKResultCode.INVALID_PARAM) }, codes);
+            Assert.Equal(new[] { Code(BaseSDKResultCode.INVALID_PARAM), 0u }, codes);
         }
 
         [Fact]
@@ -214,8 +225,10 @@ namespace Caldafen.PCSDK.Tests
             V3Base.Caldafen_OpenExternalUrl("https://example.invalid/notice", r => codes.Add(r.Result.ResultCode));
             V3Base.Caldafen_OpenExternalUrl(null, r => codes.Add(r.Result.ResultCode));
             V3Base.Caldafen_RunCallback();
-            Assert.Equal(new[] { 0u, Code(V3Base.ECaldafenCommonResultCode.k_ECaldafenCommonResultCode_InvalidParam) }, codes);
+            Assert.Equal(new[] { Code(V3Base.ECaldafenCommonResultCode.k_ECaldafenCommonResultCode_InvalidParam) }, codes);
             Assert.True(V3Base.Caldafen_CloseAllPopups().IsSuccessful);
+            V3Base.Caldafen_RunCallback();
+            Assert.Equal(new[] { Code(V3Base.ECaldafenCommonResultCode.k_ECaldafenCommonResultCode_InvalidParam), 0u }, codes);
         }
     }
 }

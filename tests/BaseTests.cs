@@ -53,6 +53,7 @@ namespace Caldafen.PCSDK.Tests
             StartV1();
             bool called = false;
             Base_OpenExternalUrl("https://example.invalid/page", r => called = true);
+            Base_OpenExternalUrl("", r => called = true);
             Assert.True(Base_UnInitialize().IsSuccessful());
             Base_RunCallback();
             Assert.False(called);
@@ -63,7 +64,7 @@ namespace Caldafen.PCSDK.Tests
         {
             StartV1();
             var order = new System.Collections.Generic.List<string>();
-            Base_OpenExternalUrl("https://example.invalid/a", r => order.Add("a:" + r.result.resultCode));
+            Base_RestartAppIfNecessaryAsync(V1Param(), 0, (r, restart) => order.Add("a:" + r.result.resultCode));
             Base_OpenExternalUrl("", r => order.Add("b:" + r.result.resultCode));
             Base_RunCallback();
             Assert.Equal(new[] { "a:0", "b:" + Code(BaseSDKResultCode.INVALID_PARAM) }, order);
@@ -87,6 +88,7 @@ namespace Caldafen.PCSDK.Tests
             StartV3();
             bool called = false;
             V3Base.Caldafen_OpenExternalUrl("https://example.invalid/page", r => called = true);
+            V3Base.Caldafen_OpenExternalUrl(null, r => called = true);
             V3Base.Caldafen_Uninitialize();
             V3Base.Caldafen_RunCallbackWithTimeout(10);
             Assert.False(called);
@@ -115,6 +117,8 @@ namespace Caldafen.PCSDK.Tests
             string next = "";
             Base_GetAccessToken(ref next, 256);
             Assert.NotEqual(token, next);
+            // each session gets its own number, not a bare counter
+            Assert.All(new[] { token, next }, t => Assert.True(Convert.ToUInt64(t.Split('.')[2], 16) > 0xFF));
         }
 
         [Fact]
