@@ -239,7 +239,7 @@ EXPORT void CaldafenAPI_RunCallbackWithTimeout(uint32_t ms) { run_callbacks(ms);
 EXPORT void Caldafen_RunCallback(void) { run_callbacks(-1); }
 EXPORT void Caldafen_RunCallbackWithTimeout(uint32_t ms) { run_callbacks(ms); }
 
-/* ---- open popups ---- */
+/* ---- open popups and pages ---- */
 static struct Job *g_popups;
 
 void popup_open(Job *onClose)

@@ -65,7 +65,7 @@ void job_own(Job *job, void *ptr, void (*release)(void *)); /* freed after the c
 void job_push(Job *job);                    /* a NULL fn frees the job at once */
 void queue_clear(void);
 
-/* ---- popups the overlay holds open: closing one pushes the destroy job it was given ---- */
+/* ---- popups and external pages the overlay holds open: closing one pushes the job it was given ---- */
 void popup_open(Job *onClose);
 void popups_close_all(void);
 void popups_drop(void);                     /* frees them unpushed (Base stop) */
