@@ -372,8 +372,8 @@ V3_GET_I(ICaldafenSetGameProfileParam, GetCharacterNo, long long, 0)
 V3_SET_I(ICaldafenSetGameProfileParam, SetCharacterNo, long long, 0)
 
 /* returned objects: AccessToken s0 token i0 expiry; User s0 nickname i0 id; Gds i0 default s0 nation
- * s1 regulation s2 timezone i1 offset s3 language; Signin i0 person i1 email s0 country s1 provider
- * i2 account; RestartOutcome i0 restart required */
+ * s1 regulation s2 timezone i1 offset s3 language (UTF-8); Signin i0 person i1 email s0 country
+ * s1 provider (both UTF-8) i2 account; RestartOutcome i0 restart required */
 V3_GET_S(ICaldafenAccessToken, GetAccessToken, 0)
 V3_GET_I(ICaldafenAccessToken, GetExpireIn, int32_t, 0)
 V3_GET_S(ICaldafenUser, GetNickName, 0)
@@ -383,11 +383,11 @@ V3_GET_S(ICaldafenGds, GetNation, 0)
 V3_GET_S(ICaldafenGds, GetRegulation, 1)
 V3_GET_S(ICaldafenGds, GetTimezone, 2)
 V3_GET_I(ICaldafenGds, GetUtcOffset, int32_t, 1)
-V3_GET_S(ICaldafenGds, GetLang, 3)
+V3_GET_A(ICaldafenGds, GetLang, 3)
 V3_GET_I(ICaldafenSignin, IsPersonVerified, bool, 0)
 V3_GET_I(ICaldafenSignin, IsEmailVerified, bool, 1)
-V3_GET_S(ICaldafenSignin, GetRegisteredCountryCode, 0)
-V3_GET_S(ICaldafenSignin, GetProviderCode, 1)
+V3_GET_A(ICaldafenSignin, GetRegisteredCountryCode, 0)
+V3_GET_A(ICaldafenSignin, GetProviderCode, 1)
 V3_GET_I(ICaldafenSignin, GetAccountType, int32_t, 2)
 V3_GET_I(ICaldafenRestartAppIfNecessaryOutcome, IsRestartRequired, bool, 0)
 
@@ -434,6 +434,8 @@ EXPORT Obj *Caldafen_GetUser(Obj **out)
     (*out)->i[0] = (int64_t)player_id();
     return v3_result(M_GET_USER, RC_SUCCESS);
 }
+/* a malloc'd UTF-8 copy for a V3_GET_A slot (absent gives "") */
+static u16 *narrow(const Row *row, const char *key) { const char *v = row_get(row, key); return (u16 *)strdup(v ? v : ""); }
 EXPORT Obj *Caldafen_GetGds(Obj **out)
 {
     *out = NULL;
@@ -445,7 +447,7 @@ EXPORT Obj *Caldafen_GetGds(Obj **out)
     g->s[1] = row_u16(row, "regulation");
     g->s[2] = row_u16(row, "timezone");
     g->i[1] = row_int(row, "utc_offset", 0);
-    g->s[3] = row_u16(row, "language");
+    g->s[3] = narrow(row, "language");
     return v3_result(M_GET_GDS, RC_SUCCESS);
 }
 EXPORT Obj *Caldafen_GetSignin(Obj **out)
@@ -456,8 +458,8 @@ EXPORT Obj *Caldafen_GetSignin(Obj **out)
     Obj *s = *out = obj_new(K_SIGNIN, true);
     s->i[0] = row_int(row, "person_verify", 0) != 0;
     s->i[1] = row_int(row, "email_verify", 0) != 0;
-    s->s[0] = row_u16(row, "nationality");
-    s->s[1] = row_u16(row, "provider_code");
+    s->s[0] = narrow(row, "nationality");
+    s->s[1] = narrow(row, "provider_code");
     s->i[2] = row_int(row, "account_type", 0);
     return v3_result(M_GET_SIGNIN, RC_SUCCESS);
 }

@@ -188,8 +188,10 @@ static uint32_t fetch_ranking(uint32_t rc, const u16 *board, uint32_t index, uin
     return RC_SUCCESS;
 }
 
+/* A failed call answers with its result alone: no payload object. */
 static void push_v3(void *fn, uint32_t method, uint32_t rc, void *userData, Obj *o)
 {
+    if (rc) { obj_free(o); o = NULL; }
     Job *j = v3_job(fn, 2, method, rc, userData, (intptr_t)o, 0, 0);
     job_own(j, o, release_obj);
     job_push(j);

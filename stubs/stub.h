@@ -116,6 +116,8 @@ Obj *v3_result(uint32_t method, uint32_t code);  /* synchronous result: caller d
 Job *v3_job(void *fn, int nargs, uint32_t method, uint32_t code, void *userData, intptr_t a1, intptr_t a2, intptr_t a3);
 
 #define V3_GET_S(T, N, slot) EXPORT const u16 *Caldafen_##T##_##N(Obj *o) { return o && o->s[slot] ? o->s[slot] : U16_EMPTY; }
+/* a getter the wrapper declares const char*: the slot holds a narrow (UTF-8) string */
+#define V3_GET_A(T, N, slot) EXPORT const char *Caldafen_##T##_##N(Obj *o) { return o && o->s[slot] ? (const char *)o->s[slot] : ""; }
 #define V3_SET_S(T, N, slot) EXPORT void Caldafen_##T##_##N(Obj *o, const u16 *v) { if (o) obj_set_s(o, slot, u16dup(v)); }
 #define V3_GET_I(T, N, type, slot) EXPORT type Caldafen_##T##_##N(Obj *o) { return o ? (type)o->i[slot] : (type)0; }
 #define V3_SET_I(T, N, type, slot) EXPORT void Caldafen_##T##_##N(Obj *o, type v) { if (o) o->i[slot] = (int64_t)v; }

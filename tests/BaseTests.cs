@@ -190,10 +190,12 @@ namespace Caldafen.PCSDK.Tests
             Assert.True(V3Base.Caldafen_GetGds(ref gds).IsSuccessful);
             Assert.Equal("VN", gds.Nation);
             Assert.Equal(420, gds.UtcOffset);
+            Assert.Equal("vi", gds.Lang);
 
             var signin = default(V3Base.ICaldafenSignin);
             Assert.True(V3Base.Caldafen_GetSignin(ref signin).IsSuccessful);
             Assert.Equal("VN", signin.RegisteredCountryCode);
+            Assert.Equal("EMAIL", signin.ProviderCode);
             Assert.False(signin.IsEmailVerified);
         }
     }

@@ -775,8 +775,8 @@ namespace Caldafen.PCSDK.Interop
 
 		/// <summary>
 		/// Converts a native wide string to a managed copy, mapping a zero pointer to null rather
-		/// than throwing. Note that fields declared as const char* on the native side also pass
-		/// through this UTF-16 reader.
+		/// than throwing. Fields declared as const char* on the native side are read as narrow
+		/// strings instead.
 		/// </summary>
 		private static string Str(IntPtr p)
 		{
@@ -1012,7 +1012,7 @@ namespace Caldafen.PCSDK.Interop
 			}
 			public static string /* const char* */ GetLang(NativeHandle<ICaldafenGdsRaw> self)
 			{
-				return Str(Caldafen_ICaldafenGds_GetLang((IntPtr)self));
+				return Marshal.PtrToStringAnsi(Caldafen_ICaldafenGds_GetLang((IntPtr)self));
 			}
 		}
 		public struct ICaldafenSigninRaw
@@ -1027,11 +1027,11 @@ namespace Caldafen.PCSDK.Interop
 			}
 			public static string /* const char* */ GetRegisteredCountryCode(NativeHandle<ICaldafenSigninRaw> self)
 			{
-				return Str(Caldafen_ICaldafenSignin_GetRegisteredCountryCode((IntPtr)self));
+				return Marshal.PtrToStringAnsi(Caldafen_ICaldafenSignin_GetRegisteredCountryCode((IntPtr)self));
 			}
 			public static string /* const char* */ GetProviderCode(NativeHandle<ICaldafenSigninRaw> self)
 			{
-				return Str(Caldafen_ICaldafenSignin_GetProviderCode((IntPtr)self));
+				return Marshal.PtrToStringAnsi(Caldafen_ICaldafenSignin_GetProviderCode((IntPtr)self));
 			}
 			public static /* int */ int GetAccountType(NativeHandle<ICaldafenSigninRaw> self)
 			{

@@ -174,10 +174,9 @@ namespace Caldafen.PCSDK.Interop
         [MonoPInvokeCallback(typeof(OnGetStatCallbackRaw))]
         internal static void OnGetStatNativeImpl(IntPtr callbackResultNativePtr, IntPtr statNativePtr)
         {
-            // Both pointers must be non-zero. If either is zero, the method returns before the
-            // entry lookup, so the managed callback is not invoked and the entry is not disposed
-            // here.
-            if (callbackResultNativePtr == IntPtr.Zero || statNativePtr == IntPtr.Zero)
+            // Only the callback result pointer is required. A failed fetch carries a zero stat
+            // pointer, which MarshalStat's IsValid check turns into a default stat.
+            if (callbackResultNativePtr == IntPtr.Zero)
             {
                 return;
             }
@@ -233,9 +232,9 @@ namespace Caldafen.PCSDK.Interop
         [MonoPInvokeCallback(typeof(OnSetStatCallbackRaw))]
         internal static void OnSetStatNativeImpl(IntPtr callbackResultNativePtr, IntPtr statOutcomeNativePtr)
         {
-            // A zero outcome pointer is treated like a zero result pointer. The method returns
-            // without touching the callback entry.
-            if (callbackResultNativePtr == IntPtr.Zero || statOutcomeNativePtr == IntPtr.Zero)
+            // As with stats, a zero outcome pointer (a failed call) is left to
+            // MarshalSetStatOutcome's IsValid check.
+            if (callbackResultNativePtr == IntPtr.Zero)
             {
                 return;
             }
@@ -281,9 +280,9 @@ namespace Caldafen.PCSDK.Interop
         [MonoPInvokeCallback(typeof(OnGetAchievementCallbackRaw))]
         internal static void OnGetAchievementNativeImpl(IntPtr callbackResultNativePtr, IntPtr achievementNativePtr)
         {
-            // A zero achievement pointer skips this completion entirely, the same as a zero
-            // callback result.
-            if (callbackResultNativePtr == IntPtr.Zero || achievementNativePtr == IntPtr.Zero)
+            // A zero achievement pointer (a failed fetch) is left to MarshalAchievement's IsValid
+            // check.
+            if (callbackResultNativePtr == IntPtr.Zero)
             {
                 return;
             }
@@ -327,7 +326,7 @@ namespace Caldafen.PCSDK.Interop
         [MonoPInvokeCallback(typeof(OnGetAchievementsCallbackRaw))]
         internal static void OnGetAchievementsNativeImpl(IntPtr callbackResultNativePtr, IntPtr listNativePtr)
         {
-            // Unlike the single-object handlers, only the callback result pointer is required
+            // As in the single-object handlers, only the callback result pointer is required
             // here. A zero list pointer is still wrapped and passed on, and
             // MarshalAchievementList's IsValid check decides whether it becomes a default list.
             if (callbackResultNativePtr == IntPtr.Zero)
