@@ -852,16 +852,16 @@ namespace Caldafen.PCSDK
                 CaldafenUserNative nativeUser = Marshal.PtrToStructure<CaldafenUserNative>(ptr);
                 user = nativeUser.ToExtern();
 
-                // The native strings and the managed allocation are released only when the native
-                // side set a deleter. A zero deleter means the native side attached nothing that
-                // needs freeing.
+                // The native strings are released only when the native side set a deleter. A zero
+                // deleter means the native side attached nothing that needs freeing; the managed
+                // allocation is released either way.
                 if (nativeUser.caldafenDeleter != IntPtr.Zero)
                 {
                     // The native free must run before FreeHGlobal, because the native side reads
                     // the deleter and its fields from the block that FreeHGlobal releases.
                     CaldafenAPI_FreeStruct(ptr);
-                    Marshal.FreeHGlobal(ptr);
                 }
+                Marshal.FreeHGlobal(ptr);
 
                 return result;
             }
@@ -896,8 +896,8 @@ namespace Caldafen.PCSDK
                 if (nativeGds.caldafenDeleter != IntPtr.Zero)
                 {
                     CaldafenAPI_FreeStruct(ptr);
-                    Marshal.FreeHGlobal(ptr);
                 }
+                Marshal.FreeHGlobal(ptr);
 
                 return result;
             }
@@ -931,8 +931,8 @@ namespace Caldafen.PCSDK
                 if (nativeSignin.caldafenDeleter != IntPtr.Zero)
                 {
                     CaldafenAPI_FreeStruct(ptr);
-                    Marshal.FreeHGlobal(ptr);
                 }
+                Marshal.FreeHGlobal(ptr);
 
                 return result;
             }
@@ -1143,8 +1143,8 @@ namespace Caldafen.PCSDK
                 if (nativeTraceHint.caldafenDeleter != IntPtr.Zero)
                 {
                     CaldafenAPI_FreeStruct(ptr);
-                    Marshal.FreeHGlobal(ptr);
                 }
+                Marshal.FreeHGlobal(ptr);
 
                 return result;
             }
@@ -1192,14 +1192,12 @@ namespace Caldafen.PCSDK
             {
                 if (onFinished != null)
                 {
-                    // The url is sent only on this path. Without a callback, an empty string is
-                    // sent instead.
                     var callback = new OnOpenExternalUrlFinishedWrapper(onFinished);
                     CaldafenAPI_OpenExternalUrl(url, s_onOpenExternalUrlNative, callback.CallerIdentifier);
                 }
                 else
                 {
-                    CaldafenAPI_OpenExternalUrl(string.Empty, null, IntPtr.Zero);
+                    CaldafenAPI_OpenExternalUrl(url, null, IntPtr.Zero);
                 }
             }
             catch (Exception exception)

@@ -274,21 +274,25 @@ namespace Caldafen.PCSDK
 
 				var nativeRankParams = new CaldafenRankParamsNative().ToNative(rankParams);
 
-				if(onFinished != null)
+				try
 				{
-					OnRankFinishedWrapper onRankWrapper = new OnRankFinishedWrapper(onFinished);
+					if(onFinished != null)
+					{
+						OnRankFinishedWrapper onRankWrapper = new OnRankFinishedWrapper(onFinished);
 
-					CaldafenAPI_Rank(ref nativeRankParams, s_onRankNative, (IntPtr)onRankWrapper.CallerIdentifier);
+						CaldafenAPI_Rank(ref nativeRankParams, s_onRankNative, (IntPtr)onRankWrapper.CallerIdentifier);
+					}
+					else
+					{
+						CaldafenAPI_Rank(ref nativeRankParams, null, (IntPtr)0);
+					}
 				}
-				else
+				finally
 				{
-					CaldafenAPI_Rank(ref nativeRankParams, null, (IntPtr)0);
+					// Runs right after the native call returns or throws, so the native side must
+					// not keep the params past the call.
+					nativeRankParams.Dispose();
 				}
-
-				// Runs right after the native call returns, so the native side must not keep the
-				// params past the call; if the call throws, this line is skipped and Dispose never
-				// runs.
-				nativeRankParams.Dispose();
 			}
 			catch (Exception ex)
 			{

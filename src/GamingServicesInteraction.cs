@@ -27,9 +27,7 @@ namespace Caldafen.PCSDK
 				}
 				else
 				{
-					// With no callback the given ids are replaced by empty strings, so the request
-					// carries no world or channel.
-					CaldafenAPI_FetchCharacter("", "", null, (IntPtr)0);
+					CaldafenAPI_FetchCharacter(worldId, channelId, null, (IntPtr)0);
 				}
 			}
 			catch (Exception ex)

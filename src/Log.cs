@@ -252,22 +252,27 @@ namespace Caldafen.PCSDK
                 LogInteropV1.CaldafenLogSendParamNative nativeLogSendParam = new LogInteropV1.CaldafenLogSendParamNative();
                 LogInteropV1.CaldafenLogSendParamNative nativeLogSendParamTemp = nativeLogSendParam.ToNative(logSendParam);
 
-                // With no callback, the native call still runs but gets no function pointer and a
-                // zero caller id, so the result is never delivered.
-                if (onFinished != null)
+                try
                 {
-                    // The wrapper's CallerIdentifier is what the shared static native callback
-                    // uses to find this particular onFinished.
-                    LogInteropV1.OnLogSendFinishedWrapper wrapper = new LogInteropV1.OnLogSendFinishedWrapper(onFinished);
-                    LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParamTemp, LogInteropV1.s_onLogSendNative, wrapper.CallerIdentifier);
+                    // With no callback, the native call still runs but gets no function pointer and a
+                    // zero caller id, so the result is never delivered.
+                    if (onFinished != null)
+                    {
+                        // The wrapper's CallerIdentifier is what the shared static native callback
+                        // uses to find this particular onFinished.
+                        LogInteropV1.OnLogSendFinishedWrapper wrapper = new LogInteropV1.OnLogSendFinishedWrapper(onFinished);
+                        LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParamTemp, LogInteropV1.s_onLogSendNative, wrapper.CallerIdentifier);
+                    }
+                    else
+                    {
+                        LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParamTemp, null, IntPtr.Zero);
+                    }
                 }
-                else
+                finally
                 {
-                    LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParamTemp, null, IntPtr.Zero);
+                    // Dispose runs whether the native call returns or throws.
+                    nativeLogSendParamTemp.Dispose();
                 }
-
-                // Dispose only runs when the native call returns normally.
-                nativeLogSendParamTemp.Dispose();
             }
             catch (Exception ex)
             {

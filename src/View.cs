@@ -643,10 +643,7 @@ namespace Caldafen.PCSDK
                 }
                 else
                 {
-                    // This branch passes false in place of compareIdentifier. Without an open
-                    // callback, the caller's compareIdentifier value never reaches the native
-                    // call.
-                    CaldafenAPI_VerifyIdentificationPopup(false, mode, null, null, IntPtr.Zero,
+                    CaldafenAPI_VerifyIdentificationPopup(compareIdentifier, mode, null, null, IntPtr.Zero,
                         IntPtr.Zero);
                 }
             }
