@@ -171,8 +171,7 @@ namespace Caldafen.PCSDK
                 {
                     // Returns null when the id is registered under a different callback type, so a
                     // callback never invokes a delegate of the wrong signature.
-                    var wrapper = obj as ICallbackWrapper<TManagedCallback>;
-                    return wrapper;
+                    return obj as ICallbackWrapper<TManagedCallback>;
                 }
                 return null;
             }

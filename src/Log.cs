@@ -249,8 +249,7 @@ namespace Caldafen.PCSDK
             {
                 // The managed parameter struct is converted into its native layout. The converted
                 // copy is passed by ref and disposed after the call returns.
-                LogInteropV1.CaldafenLogSendParamNative nativeLogSendParam = new LogInteropV1.CaldafenLogSendParamNative();
-                LogInteropV1.CaldafenLogSendParamNative nativeLogSendParamTemp = nativeLogSendParam.ToNative(logSendParam);
+                LogInteropV1.CaldafenLogSendParamNative nativeLogSendParam = new LogInteropV1.CaldafenLogSendParamNative().ToNative(logSendParam);
 
                 try
                 {
@@ -261,17 +260,17 @@ namespace Caldafen.PCSDK
                         // The wrapper's CallerIdentifier is what the shared static native callback
                         // uses to find this particular onFinished.
                         LogInteropV1.OnLogSendFinishedWrapper wrapper = new LogInteropV1.OnLogSendFinishedWrapper(onFinished);
-                        LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParamTemp, LogInteropV1.s_onLogSendNative, wrapper.CallerIdentifier);
+                        LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParam, LogInteropV1.s_onLogSendNative, wrapper.CallerIdentifier);
                     }
                     else
                     {
-                        LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParamTemp, null, IntPtr.Zero);
+                        LogInteropV1.CaldafenAPI_LogSend(ref nativeLogSendParam, null, IntPtr.Zero);
                     }
                 }
                 finally
                 {
                     // Dispose runs whether the native call returns or throws.
-                    nativeLogSendParamTemp.Dispose();
+                    nativeLogSendParam.Dispose();
                 }
             }
             catch (Exception ex)
@@ -300,8 +299,7 @@ namespace Caldafen.PCSDK
                 // The delegate lets NativePtrToManagedStr own the native buffer of the given
                 // length. The native call only fills the pointer it is handed.
                 Func<IntPtr, uint, Base.Result> nativeLogGetVersion = delegate (IntPtr nativePtr, uint innerSize) { return LogInteropV1.CaldafenAPI_LogGetVersion(nativePtr, innerSize).ToExtern(); };
-                Base.Result result = BaseUtil.NativePtrToManagedStr(ref version, nativeLogGetVersion, length, true);
-                return result;
+                return BaseUtil.NativePtrToManagedStr(ref version, nativeLogGetVersion, length, true);
             }
             catch (Exception ex)
             {

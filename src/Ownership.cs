@@ -270,8 +270,7 @@ namespace Caldafen.PCSDK
                         (IntPtr nativePtr, uint innerSize) => { return OwnershipInteropV1.CaldafenAPI_OwnershipGetVersion(nativePtr, innerSize).ToExtern(); }
                     );
 
-                Base.Result result = BaseUtil.NativePtrToManagedStr(ref version, nativeOwnershipGetVersion, length, true);
-                return result;
+                return BaseUtil.NativePtrToManagedStr(ref version, nativeOwnershipGetVersion, length, true);
             }
             catch (Exception ex)
             {

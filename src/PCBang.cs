@@ -412,8 +412,7 @@ namespace Caldafen.PCSDK
                         (IntPtr nativePtr, uint innerSize) => { return PCBangInteropV1.CaldafenAPI_PCBangGetVersion(nativePtr, innerSize).ToExtern(); }
                     );
 
-                Base.Result result = BaseUtil.NativePtrToManagedStr(ref version, nativePCBangGetVersion, length, true);
-                return result;
+                return BaseUtil.NativePtrToManagedStr(ref version, nativePCBangGetVersion, length, true);
             }
             catch (Exception ex)
             {

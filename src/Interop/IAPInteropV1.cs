@@ -1214,9 +1214,9 @@ namespace Caldafen.PCSDK.Interop
                 return;
             }
             
-            // For result code 33 the wrapper is released without calling the user's destroy
+            // For POPUP_NOT_CREATED the wrapper is released without calling the user's destroy
             // handler. Other codes, including errors, reach the handler.
-            if (callbackResultNative.result.resultCode == 33u)
+            if (callbackResultNative.result.resultCode == (uint)Base.BaseSDKResultCode.POPUP_NOT_CREATED)
             {
                 userCb.Dispose();
                 return;

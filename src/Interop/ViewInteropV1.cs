@@ -299,10 +299,10 @@ namespace Caldafen.PCSDK.Interop
                     return;
                 }
 
-                // A destroy result with result code 33 only releases the wrapper and never reaches
+                // A destroy result of POPUP_NOT_CREATED only releases the wrapper and never reaches
                 // the handler; the verify-identification destroy path applies the same rule, so
                 // change both together.
-                if(nativeValue.result.resultCode == 33u)
+                if(nativeValue.result.resultCode == (uint)BaseSDKResultCode.POPUP_NOT_CREATED)
                 {
                     callbackWrapper.Dispose();
                     return;
@@ -334,9 +334,9 @@ namespace Caldafen.PCSDK.Interop
                     return;
                 }
 
-                // Same early exit as the view destroy callback: result code 33 releases the
+                // Same early exit as the view destroy callback: POPUP_NOT_CREATED releases the
                 // wrapper without notifying the caller.
-                if(nativeValue.result.resultCode == 33u)
+                if(nativeValue.result.resultCode == (uint)BaseSDKResultCode.POPUP_NOT_CREATED)
                 {
                     callbackWrapper.Dispose();
                     return;

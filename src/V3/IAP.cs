@@ -943,9 +943,8 @@ namespace Caldafen.PCSDK.V3
         if (orderProductParamCount > 0)
         {
           // The buffer holds one pointer-sized slot per product. For example, 3 products on a
-          // 64-bit process need 8 * 3 = 24 bytes, written at offsets 0, 8 and 16. The cast to int
-          // means the product count times IntPtr.Size must fit in an int.
-          nativeOrderProductParamsArray = Marshal.AllocHGlobal((int)((IntPtr.Size) * orderProductParamCount));
+          // 64-bit process need 8 * 3 = 24 bytes, written at offsets 0, 8 and 16.
+          nativeOrderProductParamsArray = Marshal.AllocHGlobal(IntPtr.Size * orderProductParamCount);
           for (int i = 0; i < orderProductParamCount; ++i)
           {
             // Each handle is written into the buffer through its conversion to IntPtr. The native

@@ -72,7 +72,7 @@ namespace Caldafen.PCSDK.V3
             ICaldafenSendLogParamRaw.SetAuid(handle, managed.Auid);
 
             ICaldafenSendLogParamRaw.SetCuid(handle, managed.Cuid);
-            ICaldafenSendLogParamRaw.SetMktType1(handle, managed.MktType1); ;
+            ICaldafenSendLogParamRaw.SetMktType1(handle, managed.MktType1);
 
             ICaldafenSendLogParamRaw.SetMktId1(handle, managed.MktId1);
 
@@ -83,10 +83,10 @@ namespace Caldafen.PCSDK.V3
             ICaldafenSendLogParamRaw.SetGameVersion(handle, managed.GameVersion);
 
             ICaldafenSendLogParamRaw.SetLogGroupId(handle, managed.LogGroupId);
-            ICaldafenSendLogParamRaw.SetServerCode(handle, managed.ServerCode); ;
+            ICaldafenSendLogParamRaw.SetServerCode(handle, managed.ServerCode);
 
             ICaldafenSendLogParamRaw.SetServerCodeDetail(handle, managed.ServerCodeDetail);
-            ICaldafenSendLogParamRaw.SetLevelCode(handle, managed.LevelCode); ;
+            ICaldafenSendLogParamRaw.SetLevelCode(handle, managed.LevelCode);
 
             ICaldafenSendLogParamRaw.SetLevelCodeDetail(handle, managed.LevelCodeDetail);
 
