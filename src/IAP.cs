@@ -1225,7 +1225,7 @@ namespace Caldafen.PCSDK {
                 // The lambda receives the buffer pointer and size that NativePtrToManagedStr
                 // provides, and fills that buffer through the native version call.
                 Func<IntPtr, uint, Base.Result> 
-                _Result_IAP_GetVersion_Native_Version_Native_length_version_Native_IAP_GetVersion_NativeResultInner =
+                nativeIAPGetVersion =
                 (nativePtr, innerSize) => {
                     return IAPInteropV1.CaldafenAPI_IAPGetVersion(nativePtr, innerSize).ToExtern();
                 }
@@ -1233,7 +1233,7 @@ namespace Caldafen.PCSDK {
                 // length is the buffer capacity passed to the native side. The resulting string is
                 // written back through the ref parameter, and the Result of the inner native call
                 // is what gets returned.
-                return BaseUtil.NativePtrToManagedStr(ref version, _Result_IAP_GetVersion_Native_Version_Native_length_version_Native_IAP_GetVersion_NativeResultInner, length, true);
+                return BaseUtil.NativePtrToManagedStr(ref version, nativeIAPGetVersion, length, true);
             }
             catch (System.Exception e) {
                 // If anything throws, version is left as the caller passed it, and a

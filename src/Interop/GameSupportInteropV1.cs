@@ -547,13 +547,13 @@ namespace Caldafen.PCSDK.Interop
 
                     // This copies size structs from the native array; then each element's strings
                     // are converted and freed one by one.
-                    var achievementNativeArr2 =
+                    var achievementsNative =
                         BaseUtil.NativePtrToManagedArr<CaldafenAchievementNative>(nativePtr: achievementNativeArr,
                             size: size);
-                    achievementsExtern = new Caldafen.PCSDK.GameSupport.CaldafenPCAchievement[achievementNativeArr2.Length];
+                    achievementsExtern = new Caldafen.PCSDK.GameSupport.CaldafenPCAchievement[achievementsNative.Length];
                     for (var i = 0; i < achievementsExtern.Length; i++)
                     {
-                        achievementsExtern[i] = achievementNativeArr2[i].ToExtern();
+                        achievementsExtern[i] = achievementsNative[i].ToExtern();
                     }
                 }, outResult: ref callbackResult);
 

@@ -166,16 +166,16 @@ namespace Caldafen.PCSDK.Interop
 
             var count = ICaldafenOwnershipListRaw.GetCount(h);
             // A count of zero gives an empty array, not a default list.
-            var cas = new ICaldafenOwnership[count];
+            var ownerships = new ICaldafenOwnership[count];
             for (uint i = 0; i < count; i++)
             {
                 // An entry whose pointer is null becomes a default ICaldafenOwnership in the array
                 // instead of being skipped, so indexes stay aligned with the native list.
-                var cb = new BaseInteropV2.NativeHandle<ICaldafenOwnershipRaw>(ICaldafenOwnershipListRaw.GetAt(h, i));
-                cas[i] = MarshalOwnership(cb);
+                var ownershipHandle = new BaseInteropV2.NativeHandle<ICaldafenOwnershipRaw>(ICaldafenOwnershipListRaw.GetAt(h, i));
+                ownerships[i] = MarshalOwnership(ownershipHandle);
             }
 
-            return new ICaldafenOwnershipList(cas);
+            return new ICaldafenOwnershipList(ownerships);
         }
 
         // marshal helpers

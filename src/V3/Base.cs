@@ -901,17 +901,17 @@ namespace Caldafen.PCSDK.V3
 
             try
             {
-                var originalResult = BaseInteropV2.Caldafen_GetSignin(out var sigininRaw);
+                var originalResult = BaseInteropV2.Caldafen_GetSignin(out var signinRaw);
 
                 var resultRaw = new BaseInteropV2.NativeHandle<BaseInteropV2.ICaldafenResultRaw>(originalResult);
-                var sigininRaw_wrapper = new BaseInteropV2.NativeHandle<BaseInteropV2.ICaldafenSigninRaw>(sigininRaw);
+                var signinRaw_wrapper = new BaseInteropV2.NativeHandle<BaseInteropV2.ICaldafenSigninRaw>(signinRaw);
 
                 // Unlike GetUser and GetGds, the signin handle is marshalled before the result
                 // handle. Both handles are read independently, so the order has no effect on the
                 // returned values, but keep each handle marshalled exactly once.
-                if (sigininRaw_wrapper.IsValid)
+                if (signinRaw_wrapper.IsValid)
                 {
-                    signin = BaseInteropV2.MarshalSigninAndDestroyHandleIfNeed(sigininRaw_wrapper);
+                    signin = BaseInteropV2.MarshalSigninAndDestroyHandleIfNeed(signinRaw_wrapper);
                 }
 
                 return BaseInteropV2.MarshalResultAndDestroyHandleIfNeed(resultRaw);
