@@ -12,8 +12,8 @@ namespace Caldafen.PCSDK
     {
         static int counter;
         /// <summary>
-        /// Runs task and, if it throws, records the message and the managed-exception code in
-        /// callbackResult instead of letting the exception escape into native code.
+        /// Runs callback and, if it throws, records the message and the managed-exception code in
+        /// outResult instead of letting the exception escape into native code.
         /// </summary>
         public static void TryCatchExecute(Action callback, ref Base.CallbackResult outResult)
         {

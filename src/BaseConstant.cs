@@ -11,7 +11,7 @@ namespace Caldafen.PCSDK
         public const string ManagedDllName = "BaseSDK_NET";
 
         /// <summary>
-        /// Must match the native export convention. Every DllImport in this code reads it.
+        /// Must match the native export convention. The V3 View interop's DllImports read it.
         /// </summary>
         public const CallingConvention NativeAPICallingConvention = CallingConvention.Cdecl;
         public const CallingConvention NativeCallbackCallingConvention = CallingConvention.Cdecl;

@@ -886,9 +886,7 @@ namespace Caldafen.PCSDK {
         public static void IAP_FetchProducts(CaldafenPCFetchProductParam productParam, OnFetchProductsFinished onFinished) {
             try {
                 IAPInteropV1.CaldafenFetchProductParamNative IAP_FetchProducts_Native_ProductParam_Native = default(IAPInteropV1.CaldafenFetchProductParamNative);
-                // ToNative returns the converted value instead of filling the receiver in place,
-                // so its result has to be assigned back. The default instance only supplies the
-                // method.
+                // ToNative fills the default instance in place and returns it.
                 IAP_FetchProducts_Native_ProductParam_Native = IAP_FetchProducts_Native_ProductParam_Native.ToNative(productParam);
                 if (onFinished != null) {
                     IAPInteropV1.OnFetchProductsFinishedWrapper IAP_FetchProducts_Native_OnFinished_Wrapper = new IAPInteropV1.OnFetchProductsFinishedWrapper(onFinished);

@@ -663,7 +663,7 @@ namespace Caldafen.PCSDK
         /// Set popup disallowed a certain popup for days.
         /// </summary>
         /// <param name="popupDisallowed">
-        /// PC popup allowed properties, CaldafenPCPopupDisallowed.
+        /// PC popup disallowed properties, CaldafenPCPopupDisallowed.
         /// </param>
         /// <param name="onFinished">
         /// Callback method to handle after the set popup disallowed is finished.

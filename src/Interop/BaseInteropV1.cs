@@ -123,9 +123,8 @@ namespace Caldafen.PCSDK.Interop
         public static extern CaldafenAPIResultNative CaldafenAPI_BaseGetVersion(IntPtr version, [MarshalAs(UnmanagedType.U4)] uint size);
 
         /// <summary>
-        /// Releases a block the SDK allocated; structs returned by the getters that start with
-        /// caldafenDeleter come from native memory and are freed through this call rather than by
-        /// managed code.
+        /// Releases what the SDK attached to a struct a getter filled: it calls the caldafenDeleter
+        /// the struct starts with. The struct's own block is managed memory that the caller frees.
         /// </summary>
         [DllImport("BaseSDK", CallingConvention = CallingConvention.Cdecl)]
         public static extern void CaldafenAPI_FreeStruct(IntPtr ptr);

@@ -537,7 +537,7 @@ namespace Caldafen.PCSDK.Interop
 
                 Caldafen.PCSDK.Base.CallbackResult callbackResult = default;
                 // Starts empty rather than null, so the game receives a zero-length array when
-                // size is 0 or conversion fails.
+                // size is 0 or the native array cannot be read.
                 Caldafen.PCSDK.GameSupport.CaldafenPCAchievement[] achievementsExtern =
                     Array.Empty<Caldafen.PCSDK.GameSupport.CaldafenPCAchievement>();
 

@@ -69,7 +69,7 @@ namespace Caldafen.PCSDK.Interop
             public Int32 pageSize;
 
             /// <summary>
-            /// ToNative runs on a fresh copy, fills it and returns that copy. Allocating categoryId
+            /// ToNative fills this struct and returns it. Allocating categoryId
             /// here makes Dispose responsible for freeing it.
             /// </summary>
             public CaldafenFetchProductParamNative ToNative(IAP.CaldafenPCFetchProductParam externStruct)

@@ -106,8 +106,8 @@ namespace Caldafen.PCSDK.Interop
 
         /// <summary>
         /// The caller supplies the buffer and its size; the native side writes the version string
-        /// into that memory, so the buffer must stay valid and be at least size bytes long for the
-        /// duration of the call.
+        /// into that memory, so the buffer must stay valid and hold at least size characters (two
+        /// bytes each) for the duration of the call.
         /// </summary>
         [DllImport("ViewSDK", CallingConvention = CallingConvention.Cdecl)]
         public static extern BaseInteropV1.CaldafenAPIResultNative CaldafenAPI_ViewGetVersion(IntPtr version,

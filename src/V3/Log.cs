@@ -66,9 +66,8 @@ namespace Caldafen.PCSDK.V3
         private static NativeHandle<ICaldafenSendLogParamRaw> BuildLogSendParamHandle(ICaldafenSendLogParam managed)
         {
             var handle = CreateParamAs<ICaldafenSendLogParamRaw>(ECaldafenLogTypeKind.k_ECaldafenLogTypeKind_SendLogParam);
-            // If a setter throws, the handle is already allocated; the caller's finally still
-            // frees it because the partly filled handle was never returned, so only handles
-            // reaching the caller get destroyed.
+            // If a setter throws, the handle is already allocated but never reaches the caller,
+            // so the caller's finally does not destroy it.
             ICaldafenSendLogParamRaw.SetAuid(handle, managed.Auid);
 
             ICaldafenSendLogParamRaw.SetCuid(handle, managed.Cuid);
