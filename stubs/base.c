@@ -277,14 +277,14 @@ EXPORT V1Result CaldafenAPI_GetUser(UserV1 *u)
     return v1_result(SDK, M_GET_USER, RC_SUCCESS);
 }
 
-static bool gds_language_default(const Row *row) { return row_int(row, "is_default", 0) != 0; }
+static bool gds_is_default(const Row *row) { return row_int(row, "is_default", 0) != 0; }
 EXPORT V1Result CaldafenAPI_GetGds(GdsV1 *g)
 {
     memset(g, 0, sizeof *g);
     if (!g_base.initialized) return v1_result(SDK, M_GET_GDS, RC_NOT_INITIALIZED);
     const Row *row = data_first("gds");
     g->deleter = free_gds;
-    g->isDefault = gds_language_default(row);
+    g->isDefault = gds_is_default(row);
     g->nation = row_u16(row, "nation");
     g->regulation = row_u16(row, "regulation");
     g->timeZone = row_u16(row, "timezone");
@@ -442,7 +442,7 @@ EXPORT Obj *Caldafen_GetGds(Obj **out)
     if (!g_base.initialized) return v3_result(M_GET_GDS, RC_NOT_INITIALIZED);
     const Row *row = data_first("gds");
     Obj *g = *out = obj_new(K_GDS, true);
-    g->i[0] = gds_language_default(row);
+    g->i[0] = gds_is_default(row);
     g->s[0] = row_u16(row, "nation");
     g->s[1] = row_u16(row, "regulation");
     g->s[2] = row_u16(row, "timezone");
