@@ -76,7 +76,7 @@ typedef struct { u16 sdkName[32]; uint32_t methodCode; uint32_t resultCode; } V1
 typedef struct { V1Result result; u16 *errorMessage; int32_t externalError; void *userData; } V1CallbackResult;
 #pragma pack(pop)
 V1Result v1_result(const char *sdk, uint32_t method, uint32_t code);
-void CaldafenAPI_FreeStruct(void *ptr);                                     /* calls the deleter a V1 out-struct starts with */
+void CaldafenAPI_FreeStruct(void *ptr);         /* calls the deleter a V1 out-struct starts with */
 /* V1 module start and stop: only after Base (BASE_NOT_INITIALIZED), once (ALREADY_INITIALIZED);
  * *started is the module's flag. The version is the stand-in's, cut to the buffer. */
 uint32_t module_ready(bool started);       /* a V1 module call: Base, then the module started */
